@@ -150,13 +150,6 @@ public struct Fraction
 
         long major = minorFormat / exponent;
 
-        // With no digits after the point the sign is not added, so negative values print without
-        // "-".
-        if (Accuracy == 0)
-        {
-            return $"{major}";
-        }
-
         var minorStack = new Stack<long>();
         int count = 0;
         // Digits are taken from the right; the loop pads with leading zeros until Accuracy digits
@@ -181,7 +174,7 @@ public struct Fraction
 
         string value = negativeSign + major.ToString("N0", culture);
         string minorPart = string.Join(string.Empty, minorStack);
-        return value + decimalSeparator + minorPart;
+        return Accuracy == 0 ? value : value + decimalSeparator + minorPart;
     }
 
     private string GetSeparator(SeparatorType type)

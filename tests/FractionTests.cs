@@ -32,6 +32,9 @@ public class FractionTests
         Assert.Equal("0,005", new Fraction(5L, 3).ToString(SeparatorType.Comma));
         Assert.Equal("-123 456,789012",
             new Fraction(-123456.789012, 6).ToString(SeparatorType.Comma, SeparatorType.Whitespace));
+        Assert.Equal("-5", new Fraction(-5L, 0).ToString());
+        Assert.Equal("1 234 567", new Fraction(1234567L, 0).ToString(SeparatorType.Dot, SeparatorType.Whitespace));
+        Assert.Equal("-1,234,567", new Fraction(-1234567L, 0).ToString(SeparatorType.Dot, SeparatorType.Comma));
     }
 
     [Fact]
