@@ -139,7 +139,7 @@ public struct Fraction
     public string ToString(SeparatorType @decimal, SeparatorType grouping)
     {
         long minorFormat = MinorFormat;
-        int exponent = Exponent(Accuracy);
+        long exponent = Exponent(Accuracy);
         string negativeSign = string.Empty;
 
         if (minorFormat < 0)
@@ -208,10 +208,7 @@ public struct Fraction
     /// </summary>
     public override int GetHashCode() => (int)MinorFormat;
 
-    /// <summary>
-    /// Goes through int, so it only holds for powers up to 9.
-    /// </summary>
-    private static int Exponent(uint power) => (int)Math.Pow(10, power);
+    private static long Exponent(uint power) => (long)Math.Pow(10, power);
 
     public static Fraction operator +(Fraction left, Fraction right) =>
         new Fraction(left.ToDouble() + right.ToDouble(), Math.Max(left.Accuracy, right.Accuracy));

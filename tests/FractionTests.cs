@@ -24,6 +24,8 @@ public class FractionTests
         Assert.Equal("2.0", new Fraction(2.5, 1).Round(MidpointRounding.ToEven).ToString());
         Assert.Equal("1.23", new Fraction(1.23456, 6).ChangeAccuracy(2).ToString());
         Assert.Equal(-1235, new Fraction(-1.2345, 3).MinorFormat);
+        Assert.Equal("1.5000000000", new Fraction(15000000000L, 10).ToString());
+        Assert.Equal(15000000000, new Fraction(1.5, 10).MinorFormat);
     }
 
     [Fact]
