@@ -203,10 +203,10 @@ public struct Fraction
     }
 
     /// <summary>
-    /// Uses the minor form at the value's own accuracy, while == compares at the larger of two
-    /// accuracies.
+    /// Uses the value of the minor form at the value's own accuracy, so 1.5 at accuracy 1 and 1.50
+    /// at accuracy 2 hash alike, as == finds them equal.
     /// </summary>
-    public override int GetHashCode() => (int)MinorFormat;
+    public override int GetHashCode() => ((double)MinorFormat / Exponent(Accuracy)).GetHashCode();
 
     private static long Exponent(uint power) => (long)Math.Pow(10, power);
 

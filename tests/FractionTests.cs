@@ -15,6 +15,7 @@ public class FractionTests
         Assert.Equal("6.666667", (10L / a).ToString());
         Assert.True(a > new Fraction(1.25, 2));
         Assert.False(new Fraction(1.25, 2) == new Fraction(1.3, 1));
+        Assert.Single(new HashSet<Fraction> { new Fraction(15L, 1), new Fraction(150L, 2), new Fraction(1.5, 3) });
     }
 
     [Fact]
