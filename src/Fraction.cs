@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 
 namespace Cyvatra.Libraries.CSharp.Fractions;
 
@@ -74,20 +73,17 @@ public struct Fraction
 
     public Fraction Round(int digits, MidpointRounding mode)
     {
-        var raw = ToDouble();
-        raw = Math.Round(raw, digits, mode);
-        return new Fraction(raw, accuracy);
+        return new Fraction(Math.Round(ToDouble(), digits, mode), accuracy);
     }
 
     public Fraction ChangeAccuracy(uint accuracy)
     {
         // Only the accuracy changes; the stored double is kept, so digits beyond the new accuracy
         // return if accuracy is raised again.
-        var result = new Fraction(this)
+        return new Fraction(this)
         {
             Accuracy = accuracy,
         };
-        return result;
     }
     
     public static Func<string, Fraction> FractionFromMinor(uint accuracy)

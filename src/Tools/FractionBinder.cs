@@ -33,9 +33,7 @@ internal class FractionBinder : IModelBinder
         // Records the raw attempt so model state can echo it back when validation fails.
         context.ModelState.SetModelValue(keyValue, value);
             
-        var firstValue = value.FirstValue;
-
-        return firstValue;
+        return value.FirstValue;
     }
 
     private bool TryParseValue(ModelBindingContext context, out Fraction? parsedFraction)
@@ -52,8 +50,7 @@ internal class FractionBinder : IModelBinder
         
         if (!long.TryParse(sValue, out long lValue))
         {
-            string errorMessage = "Value must be a Fraction.";
-            context.ModelState.TryAddModelError(context.ModelName, errorMessage);
+            context.ModelState.TryAddModelError(context.ModelName, "Value must be a Fraction.");
             return false;
         }
         
@@ -67,8 +64,7 @@ internal class FractionBinder : IModelBinder
     {
         if (typeof(Fraction) == context.ModelType)
         {
-            string errorMessage = "Value must be not null.";
-            context.ModelState.TryAddModelError(context.ModelName, errorMessage);
+            context.ModelState.TryAddModelError(context.ModelName, "Value must be not null.");
             return false;
         }
 

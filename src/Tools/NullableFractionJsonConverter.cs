@@ -14,7 +14,7 @@ internal class NullableFractionJsonConverter : JsonConverter<Fraction?>
             // throws.
             if (typeof(Fraction?) == type)
             {
-                return null as Fraction?;
+                return null;
             }
 
             throw new JsonException("Fraction can't be null.");
