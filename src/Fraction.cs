@@ -187,8 +187,6 @@ public struct Fraction
 
     public override bool Equals(object? obj)
     {
-        if (ReferenceEquals(this, obj))
-            return true;
         if (obj is null)
             return false;
         if (obj is Fraction fraction)
